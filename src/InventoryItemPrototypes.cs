@@ -265,8 +265,7 @@ public class InventoryItemPrototypes {
             costLabel.AddToClassList("hudtext");
             tooltip.Add(costLabel);
         }
-        // A null description is not equal to "", so it passes this check and adds a label with
-        // null text.
+        // An item given no description keeps the default "", so it gets no description label.
         if ((prototype.description != "") && includeDescription) {
             var descriptionLabel = new Label() { name = "description" };
             descriptionLabel.text = prototype.description;

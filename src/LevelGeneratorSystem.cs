@@ -40,11 +40,11 @@ public class LevelGeneratorSystem {
         // overflow.
         void run(int x, int y) {
             map.get(x,y)->visited = true;
-            // Shuffles the shared array in place; the foreach in the current call keeps iterating
-            // its own enumerator, while deeper calls reshuffle it, so the order seen can change
-            // mid-loop.
-            SUtil.shuffle(directions, random);
-            foreach(var direction in directions) {
+            // Each call shuffles a copy of its own, so deeper calls can't reorder the directions
+            // this loop is still walking.
+            var shuffledDirections = (Direction[])directions.Clone();
+            SUtil.shuffle(shuffledDirections, random);
+            foreach(var direction in shuffledDirections) {
                 int u = x;
                 int v = y;
 

@@ -1,0 +1,10 @@
+public enum FluidPrototypeId {
+    None,
+    Chunks,
+    Filament,
+    Sludge,
+    Endo,
+    Exo,
+    Gel,
+    Nanites,
+}

@@ -1,0 +1,5 @@
+public enum InventoryItemCategory {
+    SpecialBuilding,
+    Building,
+    UpgradeSlate,
+}

@@ -1,0 +1,4 @@
+public class ItemRecipePrototype {
+    public int cost;
+    public ResearchId requiredResearch = ResearchId.None;
+}

@@ -1,0 +1,4 @@
+public enum PipeType {
+    Small,
+    Large,
+}

@@ -1,0 +1,14 @@
+public enum ResearchId {
+    None,
+    Pipes,
+    Platforms,
+    OrganicsProcessing,
+    Nanites,
+    Lights,
+    WorkshopAccess,
+    OverrideModules,
+    HackSpikes,
+    PowerCellManufacture,
+    DisintegrationTool,
+    FixFoamHarvesting,
+}

@@ -1,0 +1,4 @@
+using UnityEngine.UIElements;
+
+public class TooltipElement : VisualElement {
+}

@@ -1,0 +1,5 @@
+// Stand-in for the Unity engine, which hosts these scripts and does not run here.
+namespace UnityEngine {
+    public class MonoBehaviour {
+    }
+}
