@@ -52,7 +52,7 @@ public unsafe class NodeLogicTests {
         Assert.True(world.tryGet(world.get(output)->connectedTo) == null);
 
         var reused = addNode(world, pipePoint);
-        Assert.True(world.tryGet(pipeEnd) == null);
+        Assert.True(world.tryGet(pipe) == null);
         Assert.Equal(1, world.get(reused)->connectionPointCount);
         Assert.True(world.tryGet(point(world, reused, 0)->connectedTo) == null);
     }
