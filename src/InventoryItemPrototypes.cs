@@ -250,12 +250,12 @@ public class InventoryItemPrototypes {
         researchNeeded = researchNeeded && !SystemHolder.instance.world.data.researchData.getUnlocked(prototype.recipe.requiredResearch);
 
         if (researchNeeded) {
-            var costLabel = new Label() { name = "description" };
+            var researchLabel = new Label() { name = "description" };
             // Formats the enum value by name.
-            costLabel.text = string.Format("Requires research {0}", prototype.recipe.requiredResearch);
-            costLabel.AddToClassList("hudtext");
-            costLabel.AddToClassList("incorrect");
-            tooltip.Add(costLabel);
+            researchLabel.text = string.Format("Requires research {0}", prototype.recipe.requiredResearch);
+            researchLabel.AddToClassList("hudtext");
+            researchLabel.AddToClassList("incorrect");
+            tooltip.Add(researchLabel);
         }
 
         // The cost shows even when research is still missing, so a locked item gets both lines.
