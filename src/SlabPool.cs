@@ -14,9 +14,9 @@ public unsafe class SlabPool<T, THandle> where T : unmanaged where THandle : ISl
     public THandle allocate() {
         int index = freeSlots.Count > 0 ? freeSlots.Pop() : slabs.add();
         T* slot = slabs.get(index);
-        int generation = ((SlabHeader*)slot)->generation + 1;
-        *slot = default;
         var header = (SlabHeader*)slot;
+        int generation = header->generation + 1;
+        *slot = default;
         header->allocated = true;
         header->index = index;
         header->generation = generation;
